@@ -2,6 +2,7 @@
 // editor held, runs frames of 0.02 s, takes the player's input as typed commands and prints what the
 // screen shows; the stand-in prints the sounds and the log as they happen.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -44,21 +45,27 @@ public static class Program
 	{
 		for(int i = (int)Math.Round(seconds / Frame); i > 0; i--)
 			Engine.Step(Frame);
-		int creatures = 0;
-		foreach(Transform t in spawner.transform)
-		{
-			if(t.gameObject.CompareTag("Enemy"))
-				creatures++;
-		}
 		string screen = "t " + Time.time.ToString("F2") + " | player ";
 		screen += player ? player.transform.position + " scale " + player.transform.localScale.x.ToString("F3") : "gone";
-		screen += " | creatures " + creatures + " | light " + flash.color;
+		screen += " | creatures " + Tagged("Enemy").Count + " | light " + flash.color;
 		foreach(GameObject text in texts)
 		{
 			if(text.active && text.guiText.enabled)
 				screen += " | " + text.guiText.text;
 		}
 		return screen;
+	}
+
+	// The objects of that tag under Spawner: the player, the creatures and the thrown stones.
+	public static List<GameObject> Tagged(string tag)
+	{
+		List<GameObject> found = new List<GameObject>();
+		foreach(Transform t in spawner.transform)
+		{
+			if(t.gameObject.CompareTag(tag))
+				found.Add(t.gameObject);
+		}
+		return found;
 	}
 
 	// The scene that the editor held; the tests build the same one.

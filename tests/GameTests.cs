@@ -26,17 +26,6 @@ public class GameTests : IDisposable
 
 	static GameObject Player { get { return GameObject.Find("Player"); } }
 
-	static List<GameObject> Tagged(string tag)
-	{
-		List<GameObject> found = new List<GameObject>();
-		foreach(Transform t in GameObject.Find("Spawner").transform)
-		{
-			if(t.gameObject.CompareTag(tag))
-				found.Add(t.gameObject);
-		}
-		return found;
-	}
-
 	static GameObject CreaturePrefab { get { return GameObject.Find("Spawner").GetComponent<SpawnScript>().enemyPrefab; } }
 
 	// Puts a creature under Spawner, as SpawnScript does.
@@ -121,7 +110,7 @@ public class GameTests : IDisposable
 		Assert.DoesNotContain("sound: part2", speaker.ToString());
 		Program.Run(2);
 		Assert.Contains("sound: part2" + Environment.NewLine, speaker.ToString());
-		Assert.Single(Tagged("Enemy"));
+		Assert.Single(Program.Tagged("Enemy"));
 		Assert.DoesNotContain("part2Looped", speaker.ToString());
 		Program.Run(4);
 		Assert.Contains("sound: part2Looped", speaker.ToString());
@@ -136,7 +125,7 @@ public class GameTests : IDisposable
 		for(int i = 0; i < 1500; i++)
 		{
 			Program.Run(Program.Frame);
-			foreach(GameObject creature in Tagged("Enemy"))
+			foreach(GameObject creature in Program.Tagged("Enemy"))
 			{
 				if(spawned.Contains(creature))
 					continue;
@@ -155,9 +144,9 @@ public class GameTests : IDisposable
 	public void CreaturesGrowCloseInAndHitsShrinkThePlayer()
 	{
 		MeetFairy();
-		for(int i = 0; i < 150 && Tagged("Enemy").Count == 0; i++)
+		for(int i = 0; i < 150 && Program.Tagged("Enemy").Count == 0; i++)
 			Program.Run(Program.Frame);
-		GameObject creature = Tagged("Enemy")[0];
+		GameObject creature = Program.Tagged("Enemy")[0];
 		float start = Vector3.Distance(creature.transform.position, Player.transform.position);
 		Program.Run(Program.Frame);
 		Assert.InRange(creature.transform.localScale.x, 0.1f, 0.2f);
@@ -189,13 +178,13 @@ public class GameTests : IDisposable
 	{
 		Program.Command("throw 20 20");
 		Program.Run(1.5f);
-		Assert.Empty(Tagged("Stone"));
+		Assert.Empty(Program.Tagged("Stone"));
 		MeetFairy();
 		Program.Command("throw 20 20");
 		Program.Run(0.44f);
-		Assert.Empty(Tagged("Stone"));
+		Assert.Empty(Program.Tagged("Stone"));
 		Program.Run(0.08f);
-		GameObject stone = Assert.Single(Tagged("Stone"));
+		GameObject stone = Assert.Single(Program.Tagged("Stone"));
 		Assert.DoesNotContain("sound: thud", speaker.ToString());
 		Program.Run(1.2f);
 		Assert.Equal(2, speaker.ToString().Split("sound: thud").Length);
@@ -222,7 +211,7 @@ public class GameTests : IDisposable
 		MeetFairy();
 		Program.Command("throw 20 20");
 		Program.Run(1.6f);
-		GameObject stone = Assert.Single(Tagged("Stone"));
+		GameObject stone = Assert.Single(Program.Tagged("Stone"));
 		List<GameObject> four = new List<GameObject>();
 		for(int i = 0; i < 4; i++)
 		{
@@ -230,7 +219,7 @@ public class GameTests : IDisposable
 			Program.Run(0.1f);
 			Assert.Equal(i == 3, !stone);
 		}
-		GameObject evolved = Assert.Single(Tagged("Enemy").FindAll(creature => creature.name == "Evolved"));
+		GameObject evolved = Assert.Single(Program.Tagged("Enemy").FindAll(creature => creature.name == "Evolved"));
 		Assert.InRange(Vector3.Distance(evolved.transform.position, new Vector3(20, 0, 20)), 0, 2);
 		Program.Run(1);
 		Assert.All(four, creature => Assert.False(creature));
