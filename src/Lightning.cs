@@ -51,9 +51,9 @@ public class Lightning : MonoBehaviour
 			AudioSource.PlayClipAtPoint(strikeSound[strikeIndex], Vector3.zero);
 
 			impulseIndex = 0;
-			// The float overload returns a value in [0, 5), so the cast gives an index from 0 to
-			// 4, matching both arrays.
-			strikeIndex = (int)Random.Range(0, 5);
+			// The int overload leaves out its upper bound, so the index runs from 0 to 4 and fits
+			// both arrays.
+			strikeIndex = Random.Range(0, impulse.Length);
 		}
 		
 		else

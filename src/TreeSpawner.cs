@@ -38,7 +38,7 @@ public class TreeSpawner : MonoBehaviour {
 			{
 				// Walks each side of a square 8 local units wide in 30 steps, lining the edge with
 				// trees.
-				Vector3 p = anchor[i] + dir[i] * 4 * 2 * ((float)j/30.0f);
+				Vector3 p = anchor[i] + dir[i] * 4 * 2 * (j/30.0f);
 				// Jitters each tree along its own side by up to plus or minus 4/30 of a unit.
 				p += dir[i] * Random.Range(-1.0f/30.0f, 1.0f/30.0f) * 4;
 			
