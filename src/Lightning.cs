@@ -38,8 +38,6 @@ public class Lightning : MonoBehaviour
 	
 	void Update()
 	{
-		float deltaTime = Time.deltaTime;
-		
 		// begin a new lightning sequence
 		if (lastStrike > LIGHTNING_RATE)
 		{
@@ -72,7 +70,7 @@ public class Lightning : MonoBehaviour
 			// Decay runs every frame, so flash length depends on frame rate; at 60 fps a flash of
 			// 2 falls below 0.01 in about 24 frames.
 			intensity *= IMPULSE_DECAY_RATE;
-			lastStrike += deltaTime;
+			lastStrike += Time.deltaTime;
 		}
 		
 	}

@@ -32,8 +32,6 @@ public class SpawnScript : MonoBehaviour
 	{
 		if(!spawningActive) return;
 		
-		float deltaTime = Time.deltaTime;
-		
 		// spawn new enemies!
 		if (lastSpawn > SPAWN_RATE && player != null && spawnCount < maxSpawns)
 		{
@@ -47,7 +45,7 @@ public class SpawnScript : MonoBehaviour
 		}
 		else
 		{
-			lastSpawn += deltaTime;
+			lastSpawn += Time.deltaTime;
 		}
 	}
 }
