@@ -141,9 +141,9 @@ public class EnemyMovement : MonoBehaviour
 									
 									for(int i = 0; i < clump.Count; ++i)
 									{
-										GameObject k = clump[i] as GameObject;
-										if(k)
-											k.SendMessage("DieBitch");
+										GameObject member = clump[i] as GameObject;
+										if(member)
+											member.SendMessage("DieBitch");
 									}
 									// Returns at once because this creature is now dying and its
 									// remaining movement no longer matters.

@@ -39,9 +39,9 @@ public class SpawnScript : MonoBehaviour
 			lastSpawn = 0;
 			// Spawns land on a random spot up to 100 units from the player on each axis, with no
 			// check against trees.
-			GameObject t = Instantiate(enemyPrefab, player.transform.position + Vector3.left * Random.Range(-100,100) + Vector3.forward * Random.Range(-100,100), transform.rotation) as GameObject;
+			GameObject enemy = Instantiate(enemyPrefab, player.transform.position + Vector3.left * Random.Range(-100,100) + Vector3.forward * Random.Range(-100,100), transform.rotation) as GameObject;
 			// Parenting here matters: EnemyMovement scans its siblings under this transform.
-			t.transform.parent = transform;
+			enemy.transform.parent = transform;
 		}
 		else
 		{

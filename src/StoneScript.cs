@@ -41,12 +41,12 @@ public class StoneScript : MonoBehaviour
 			time = 1;
 		}
 		
-		float t = (dest.x-from.x) * time + from.x;
-		float d = (dest.z-from.z) * time + from.z;
+		float x = (dest.x-from.x) * time + from.x;
+		float z = (dest.z-from.z) * time + from.z;
 		// A parabola that is 0 at time 0 and 1, with a peak of 1 at 0.5; scaled, the height goes 1
 		// to 11 and back to 1.
 		float y = -(time * 2 - 1) * (time * 2 - 1) + 1;
 		y = 10 * y + 1;
-		transform.position = new Vector3(t, y, d);
+		transform.position = new Vector3(x, y, z);
 	}
 }
